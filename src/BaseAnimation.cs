@@ -46,7 +46,7 @@ public class BaseAnimation {
 				isAttackAnimation = true;
 			}
 		
-		} else if(state == CreatureState.MOVE){
+		} else if(state == CreatureState.WALK){
 			currentFrame = clampAnimationFrame(currentFrame, spriteSheet.animationWalk.x, spriteSheet.animationWalk.y);
 		} else if(state == CreatureState.STAND || state == CreatureState.IN_BUILDING || state == CreatureState.STUN){
 			currentFrame = clampAnimationFrame(currentFrame, spriteSheet.animationStand.x, spriteSheet.animationStand.y);

@@ -58,7 +58,7 @@ public class BuildingPopupMenu : CustomButton
 	{
 		bool touchResult = base.interceptTouchEvent (position, eventType);
 		
-		if (touchResult && eventType == CustomEventType.ButtonClick)
+		if (touchResult && eventType == CustomEventType.TOUCH_UP)
 		{
 			// Each click trades one ice unit for 10 strength.
 			building.repair(10);
