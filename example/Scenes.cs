@@ -12,6 +12,7 @@ public static partial class Scenes
 		EngineHost.RegisterScene(Configuration.LEVEL_MAIN_MENU, MainMenu);
 		EngineHost.RegisterScene(Configuration.LEVEL_CHAPTERS, Chapters);
 		EngineHost.RegisterScene(Configuration.LEVEL_SHOP, ShopScreen);
+		EngineHost.RegisterScene("game", GameScene);
 	}
 
 	/// <summary>Looks straight down on the ground; 2 world units span the screen's height.</summary>

@@ -132,7 +132,7 @@ namespace UnityEngine
 		/// <summary>Left and top edges inside, right and bottom edges outside.</summary>
 		public bool Contains(Vector2 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
 		public bool Contains(Vector3 p) { return Contains(new Vector2(p.x, p.y)); }
-		public override string ToString() { return string.Format("({0:F0}, {1:F0}, {2:F0}, {3:F0})", x, y, width, height); }
+		public override string ToString() { return string.Format("({0}, {1}, {2}, {3})", (int)Math.Round(x), (int)Math.Round(y), (int)Math.Round(width), (int)Math.Round(height)); }
 	}
 
 	public struct Bounds
