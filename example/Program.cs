@@ -16,8 +16,23 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
+		Start(args);
+		string line;
+		while (!EngineHost.quitRequested && (line = Console.ReadLine()) != null)
+		{
+			if (line.Trim() == "quit") break;
+			Run(line);
+		}
+		return 0;
+	}
+
+	/// <summary>Reads the options, registers the scenes, loads main_menu and plays its first frames.</summary>
+	public static void Start(string[] args)
+	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		int seed = 0;
+		touch = false;
+		pointers.Clear();
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--touch") touch = true;
@@ -29,16 +44,15 @@ public static class Program
 		Scenes.Register();
 		EngineHost.LoadScene(Configuration.LEVEL_MAIN_MENU);
 		Frames(2);
+	}
 
-		string line;
-		while (!EngineHost.quitRequested && (line = Console.ReadLine()) != null)
-		{
-			string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			if (w.Length == 0 || w[0].StartsWith("#")) continue;
-			if (w[0] == "quit") break;
-			if (!Run(w)) Console.WriteLine("unknown command: " + line);
-		}
-		return 0;
+	/// <summary>Runs one command line; false, with a message, for one it does not know.</summary>
+	public static bool Run(string line)
+	{
+		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0 || Run(w)) return true;
+		Console.WriteLine("unknown command: " + line);
+		return false;
 	}
 
 	static bool Run(string[] w)
