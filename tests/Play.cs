@@ -44,6 +44,25 @@ public static class Play
 		return captured.ToString();
 	}
 
+	/// <summary>Plays ten frames at a time until the condition holds; false if it never does within the frames given.</summary>
+	public static bool WaitFor(Func<bool> condition, int frames)
+	{
+		for (int waited = 0; waited < frames; waited += 10)
+		{
+			if (condition()) return true;
+			Type("wait 10");
+		}
+		return condition();
+	}
+
+	/// <summary>Starts a game from the main menu's play button.</summary>
+	public static void StartGame(string prefs = "HELP_IS_ALREADY_SHOW=1", params string[] options)
+	{
+		Start(prefs, options);
+		Type("click " + At(Objects("PlayButton")[0]), "wait 5");
+		Assert.Equal("game", EngineHost.sceneName);
+	}
+
 	public static int Pref(string key)
 	{
 		return PlayerPrefs.GetInt(key);
