@@ -16,6 +16,13 @@ public static class Play
 	/// <summary>Drops the game's singletons, writes the prefs, and starts the example on them.</summary>
 	public static void Start(string prefs = "", params string[] options)
 	{
+		Fresh(prefs);
+		Program.Start(new[] { "--prefs", prefsFile, "--seed", "1" }.Concat(options).ToArray());
+	}
+
+	/// <summary>An empty engine and fresh singletons over a new prefs file of "key=value" words.</summary>
+	public static void Fresh(string prefs = "")
+	{
 		PlayerParameters.reset();
 		Game.reset();
 		typeof(Shop).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
@@ -25,7 +32,7 @@ public static class Play
 		EngineHost.Reset();
 		prefsFile = Path.GetTempFileName();
 		File.WriteAllText(prefsFile, prefs.Replace(' ', '\n'));
-		Program.Start(new[] { "--prefs", prefsFile, "--seed", "1" }.Concat(options).ToArray());
+		EngineHost.prefsPath = prefsFile;
 	}
 
 	public static void Type(params string[] lines)
