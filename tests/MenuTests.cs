@@ -113,8 +113,16 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void EscapeInTheMainMenuQuits()
+	public void LoadingRingShowsWhileASceneLoadsAndEscapeQuits()
 	{
+		Play.Start();
+		Assert.False(Play.Objects("LoadingRing")[0].renderer.enabled);
+		Play.Type("press " + Play.At(Play.Objects("ChaptersButton")[0]));
+		Assert.Equal("main_menu", EngineHost.sceneName);
+		Assert.True(Play.Objects("LoadingRing")[0].renderer.enabled);
+		Play.Type("release", "wait 2");
+		Assert.Equal("chapters", EngineHost.sceneName);
+
 		Play.Start();
 		Play.Type("key escape");
 		Assert.True(EngineHost.quitRequested);

@@ -168,11 +168,21 @@ public class RulesTests
 	}
 
 	[Fact]
-	public void CreaturesTakeDamageAfterResistAndArmorAreStunnedAndDie()
+	public void CreaturesWalkTakeDamageAfterResistAndArmorAreStunnedAndDie()
 	{
 		Play.StartGame();
 		Assert.True(Play.WaitFor(() => Game.sharedInstance().getEnemies().Count > 0, 300));
 		Enemy enemy = (Enemy)Game.sharedInstance().getEnemies().First();
+		Assert.True(Play.WaitFor(() => enemy.getState() == CreatureState.WALK, 100));
+		HashSet<Vector2> frames = new HashSet<Vector2>();
+		for (int i = 0; i < 20; i++)
+		{
+			Play.Type("wait 1");
+			frames.Add(enemy.renderer.material.mainTextureOffset);
+		}
+		Assert.Equal(CreatureState.WALK, enemy.getState());
+		Assert.True(frames.Count > 1);
+		Assert.All(frames, f => Assert.Equal(0.75f, f.y));
 		enemy.parameters.resist = 0.5f;
 		enemy.parameters.armor = 1;
 		enemy.harm(10);
