@@ -74,7 +74,7 @@ public class GameTests
 		}, 3000));
 		Assert.True(Play.WaitFor(() => Play.Pref("Score") > 0, 6000));
 		Assert.True(Play.Pref("BodyCount") > 0);
-		Assert.True(Play.Shows("Score: " + Play.Pref("Score")) || Play.WaitFor(() => Play.Shows("Score: " + Play.Pref("Score")), 20));
+		Assert.True(Play.WaitFor(() => Play.Shows("Score: " + Play.Pref("Score")), 20));
 	}
 
 	[Fact]
