@@ -82,9 +82,9 @@ public class SurvivalLevelManager : MonoBehaviour
             playerParam.increaseCoins(5);
             showWaveDialog();
             
-            // With MAX_WAVE_NUMBER 31, wave 30 is the last one loaded; clearing it calls lose(),
+            // Waves load up to MAX_WAVE_NUMBER; clearing the last one calls lose(),
             // which shows the end dialog.
-            if (currentWaveNumber + 1 < MAX_WAVE_NUMBER) {
+            if (currentWaveNumber < MAX_WAVE_NUMBER) {
                 loadLevel(LevelsContainer.getLevel(++currentWaveNumber));
             } else {
                 lose();

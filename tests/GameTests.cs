@@ -50,6 +50,24 @@ public class GameTests
 	}
 
 	[Fact]
+	public void ClearingWaveThirtyLoadsTheLastWaveAndClearingThatEndsTheGame()
+	{
+		Play.Start("HELP_IS_ALREADY_SHOW=1");
+		SurvivalLevelManager.startFromWave = 30;
+		Application.LoadLevel("game");
+		foreach (int wave in new[] { 31, 32 })
+		{
+			Assert.True(Play.WaitFor(() =>
+			{
+				foreach (Creature enemy in Game.sharedInstance().getEnemies().ToList()) enemy.harm(100000);
+				return SurvivalLevelManager.getWaveNumber() == wave || Play.Drawn("mainMenuButton").Any();
+			}, 20000));
+			Assert.Equal(31, SurvivalLevelManager.getWaveNumber());
+			Assert.Equal(wave == 32, Play.Drawn("mainMenuButton").Any());
+		}
+	}
+
+	[Fact]
 	public void PlayerMovesToAClickedXThrowsWhileHeldAndScoresKills()
 	{
 		Play.StartGame();
