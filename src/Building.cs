@@ -58,8 +58,8 @@ public class Building : MonoBehaviour {
 	}
 	
 	public void harm(float damage) {
-		// Resist scales damage, then armor subtracts a flat amount, so weak hits can add strength.
-		currentStrenght -= damage * (1 - parameters.damageResist) - parameters.armor;
+		// Resist scales damage, then armor subtracts a flat amount; a hit weaker than armor does nothing.
+		currentStrenght -= Mathf.Max(0, damage * (1 - parameters.damageResist) - parameters.armor);
 		healthBar.setCurrentHealth(currentStrenght);
 		
 		updateState();
@@ -99,6 +99,7 @@ public class Building : MonoBehaviour {
 	
 	private void onDestroy() {
 		Game.sharedInstance().removeBuilding(this);
+		popupMenu.hide();
 		
 		Destroy(gameObject);
 	}

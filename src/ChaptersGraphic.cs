@@ -106,8 +106,8 @@ public class ChaptersGraphic : MonoBehaviour {
         GUI.Box(coinsRects[3], "", styleCoins);        
         
         // Escape loads the main menu without the progress coroutine; it is checked here and in
-        // Update, so one press can start several loads.
-        if (Input.GetKey(KeyCode.Escape))
+        // Update, so one press can start a load from each.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             Configuration.onBackPressed();
         }
@@ -160,7 +160,7 @@ public class ChaptersGraphic : MonoBehaviour {
 
     void Update()
     {
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             Configuration.onBackPressed();
         }

@@ -80,18 +80,19 @@ public abstract class Creature : MonoBehaviour {
 	public virtual void harm(float damage) {
 		playbackOnHitSound();
 		
-		// Resist scales the hit and armor subtracts a flat amount, so small hits can raise health.
-		currentHealth -= (damage * (1 - parameters.resist)) - parameters.armor;
+		// Resist scales the hit and armor subtracts a flat amount; a hit weaker than armor does nothing.
+		currentHealth -= Mathf.Max(0, (damage * (1 - parameters.resist)) - parameters.armor);
 		healthBar.setCurrentHealth(currentHealth);
 		
-		// Every hit at or below zero health starts another die coroutine.
-		if (currentHealth <= 0)
+		// Only the first hit at or below zero health starts the die coroutine.
+		if (currentHealth <= 0 && currentState != CreatureState.DEATH)
 			StartCoroutine(die());
 	}
 	
 	public virtual void heal(float val)
 	{
 		currentHealth = Mathf.Clamp(currentHealth + val, 0, parameters.maxHealth);
+		healthBar.setCurrentHealth(currentHealth);
 	}
 	
 	public void stunIt(float duration)

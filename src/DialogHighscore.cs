@@ -74,6 +74,7 @@ public class DialogHighscore : MonoBehaviour {
 	
 	void OnGUI(){
 		if(isShown){
+			GUI.Box(screenRect,string.Empty,blackout);
 			GUI.BeginGroup(dialogRect,string.Empty,dialogBackground);
 
 			// Values at indices 4 to 7 pair with their captions at 8 to 11; both are placed row by

@@ -11,9 +11,7 @@ public class GameGraphic : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (Input.GetKey(KeyCode.Escape)) {
-			// GetKey is true every frame the key is held, so one long press may start several load
-			// coroutines.
+		if (Input.GetKeyDown(KeyCode.Escape)) {
 			StartCoroutine(loadLevelCourutine(Configuration.onBackPressed()));
 		}
 	}

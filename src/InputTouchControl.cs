@@ -12,6 +12,7 @@ public class InputTouchControl : InputControlDelegate {
     HashSet<Bonus> bonuses;
     HashSet<BuildingPopupMenu> repairButtons;
     BuildingPopupMenu currentlyRepaired;
+    Hashtable repairedByFinger = new Hashtable();
     /// <summary>
     /// Maps fingerId to TouchControlState; each entry is reset to NONE on release rather than
     /// removed.
@@ -43,9 +44,9 @@ public class InputTouchControl : InputControlDelegate {
         
         if(Mathf.Abs(touchPos.z - playerPos.z) < 0.5f) {
             float xDifference = Mathf.Abs(playerPos.x - touchPos.x);
-            // Unboxing needs an entry for this finger; every path here runs after
-            // checkMouseButtonDown has stored one.
-            TouchControlState state = (TouchControlState)fingers[fingerId];
+            // A finger first seen after its Began phase, e.g. one put down while a dialog was up,
+            // counts as NONE.
+            TouchControlState state = (TouchControlState)(fingers[fingerId] ?? TouchControlState.NONE);
             if(state == TouchControlState.ATTACK && xDifference < 0.3f) {
                 player.throwSnowballInDirection(Vector3.forward);
             } else if ( xDifference < 0.1f) {
@@ -92,8 +93,8 @@ public class InputTouchControl : InputControlDelegate {
             bonus.apply();
             fingers[touch.fingerId] = TouchControlState.TAKE_BONUS;
         } else if( repairBuilding(relativePos) ) {
-            // currentlyRepaired is a single shared field, so a second finger on another repair
-            // button replaces the first one's target.
+            // Each finger keeps the repair button it touched, so two fingers can repair two buildings.
+            repairedByFinger[touch.fingerId] = currentlyRepaired;
             Debug.Log("handle reparit building");
             fingers[touch.fingerId] = TouchControlState.REPAIR_BUILDING;
         } else {
@@ -107,13 +108,13 @@ public class InputTouchControl : InputControlDelegate {
         Vector3 fingerPos = Camera.main.ScreenToWorldPoint(touchPos);
         Vector2 relativePos = new Vector2(fingerPos.x, fingerPos.z);
         
-        TouchControlState state = (TouchControlState)fingers[touch.fingerId];
+        TouchControlState state = (TouchControlState)(fingers[touch.fingerId] ?? TouchControlState.NONE);
         if(state == TouchControlState.SWITCH_SNOWBALL){
             snowballSelector.update(relativePos);
         } else if(state == TouchControlState.TAKE_BONUS) {
             //no move
         } else if( state == TouchControlState.REPAIR_BUILDING) {
-            currentlyRepaired.update(relativePos);
+            ((BuildingPopupMenu)repairedByFinger[touch.fingerId]).update(relativePos);
         } else {
             handleMovementAndFire(fingerPos, touch.fingerId);
         }
@@ -124,14 +125,14 @@ public class InputTouchControl : InputControlDelegate {
          Vector3 fingerPos = Camera.main.ScreenToWorldPoint(touchPos);
          Vector2 relativePos = new Vector2(fingerPos.x, fingerPos.z);
          
-         TouchControlState state = (TouchControlState)fingers[touch.fingerId];
+         TouchControlState state = (TouchControlState)(fingers[touch.fingerId] ?? TouchControlState.NONE);
         
         if(state == TouchControlState.SWITCH_SNOWBALL) {
             snowballSelector.interceptTouchEvent(relativePos, CustomEventType.TOUCH_UP);
         } else if(state == TouchControlState.TAKE_BONUS) {
             //do nothing
         } else if(state == TouchControlState.REPAIR_BUILDING) {
-            currentlyRepaired.interceptTouchEvent(relativePos, CustomEventType.TOUCH_UP);
+            ((BuildingPopupMenu)repairedByFinger[touch.fingerId]).interceptTouchEvent(relativePos, CustomEventType.TOUCH_UP);
         } else {
             handleMovementAndFire(fingerPos, touch.fingerId);
         }

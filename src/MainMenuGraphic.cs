@@ -47,6 +47,8 @@ public class MainMenuGraphic : MonoBehaviour {
         }
 
         AdBannerObserver.Initialize("YOUR_AD_APP_ID", string.Empty, 30);
+        // The coroutine that raised the loading flag ended with the scene it was started in.
+        Configuration.progressFlag = false;
 
         dialogHighscore = (DialogHighscore) GetComponent(typeof(DialogHighscore));
         dialogInfo = (DialogInfo) GetComponent(typeof(DialogInfo));
@@ -81,7 +83,7 @@ public class MainMenuGraphic : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (Input.GetKey(KeyCode.Escape)) {
+		if (Input.GetKeyDown(KeyCode.Escape)) {
             Configuration.onQuitPressed();
 		}
 		// Only the first touch is used, and only when it starts; mouse clicks are read only if

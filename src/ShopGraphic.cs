@@ -144,7 +144,7 @@ public class ShopGraphic : MonoBehaviour {
 			styleLabelPrice.normal.background = (Texture2D) Resources.Load("Textures/Common/coin");
 			
 		}
-		if (Input.GetKey(KeyCode.Escape)){
+		if (Input.GetKeyDown(KeyCode.Escape)){
 			Configuration.onBackPressed();
 		}
 	}

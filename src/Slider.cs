@@ -29,7 +29,7 @@ public class Slider : MonoBehaviour
         // puts the bar at 80 px.
         backRect = new Rect(relativeFrame.x * Screen.width, relativeFrame.y * Screen.height, relativeFrame.width * Screen.width, relativeFrame.height * Screen.height);
         float ballSize = backRect.height * 0.9f;
-        ballRect = new Rect(backRect.width * positionValue - ballSize / 2, backRect.height * 0.05f, ballSize, ballSize);
+        ballRect = new Rect((backRect.width - ballSize) * positionValue, backRect.height * 0.05f, ballSize, ballSize);
     }
  
     void Update()

@@ -56,7 +56,7 @@ public class SurvivalLevel
             {
                 if( enemies[i].chanceToAppear == 100){
                     EA t = enemies[i];
-                    enemies[i] = enemies[i + 1];
+                    enemies[i] = enemies[(i + 1) % enemies.Length];
                     return t;
                 }
                 

@@ -116,10 +116,9 @@ public class SurvivalLevelManager : MonoBehaviour
     public void loadLevel(SurvivalLevel level)
     {
      
-        StartCoroutine(levelCoroutine(level));
-        // The coroutine has not reached its first yield check yet, so this flag is cleared before
-        // the wave can be judged finished.
+        // Cleared before the coroutine starts, so a level with no enemies can set it at once.
         isAllEnemiesCreated = false;
+        StartCoroutine(levelCoroutine(level));
     }
     
      IEnumerator levelCoroutine(SurvivalLevel level)

@@ -190,6 +190,7 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public static float Min(float a, float b) { return a < b ? a : b; }
+		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static float Abs(float f) { return Math.Abs(f); }
 		/// <summary>1 for zero and up, -1 below zero.</summary>
 		public static float Sign(float f) { return f >= 0 ? 1 : -1; }

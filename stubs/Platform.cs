@@ -37,14 +37,14 @@ namespace UnityEngine
 	{
 		internal static bool mouseDown, mouseHeld, mouseUp;
 		internal static Vector3 mouse;
-		internal static HashSet<KeyCode> keys = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysBefore = new HashSet<KeyCode>();
 		internal static Touch[] frameTouches = new Touch[0];
 
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !keysBefore.Contains(key); }
 		public static Touch[] touches { get { return (Touch[])frameTouches.Clone(); } }
 		public static int touchCount { get { return frameTouches.Length; } }
 	}

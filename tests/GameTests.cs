@@ -194,8 +194,10 @@ public class GameTests
 		Play.Type("click " + Play.At("menuButton"), "wait 5");
 		Assert.Equal("main_menu", EngineHost.sceneName);
 
-		Play.Type("click " + Play.At(Play.Objects("PlayButton")[0]), "wait 5", "key escape", "wait 3");
+		Play.Type("click " + Play.At(Play.Objects("PlayButton")[0]), "wait 5");
+		for (int i = 0; i < 4; i++) EngineHost.Step(new FrameInput { keys = { KeyCode.Escape } });
 		Assert.Equal("main_menu", EngineHost.sceneName);
+		Assert.False(EngineHost.quitRequested);
 	}
 
 	[Fact]

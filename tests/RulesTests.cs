@@ -90,6 +90,10 @@ public class RulesTests
 		Assert.Equal(EnemyType.SNOWMAN_BOSS, level.getAppearedEnemy().getEnemyType());
 		Assert.Equal(EnemyType.ELF, level.getAppearedEnemy().getEnemyType());
 		Assert.Equal(EnemyType.ELF, level.getAppearedEnemy().getEnemyType());
+
+		level.enemies = new[] { new EA(EnemyType.ELF, 0), new EA(EnemyType.SANTOS, 100) };
+		Assert.Equal(EnemyType.SANTOS, level.getAppearedEnemy().getEnemyType());
+		Assert.Equal(EnemyType.ELF, level.getAppearedEnemy().getEnemyType());
 	}
 
 	[Fact]
@@ -161,8 +165,15 @@ public class RulesTests
 		Assert.False(repairButton.renderer.enabled);
 		Assert.Empty(Game.sharedInstance().repairButtons);
 
+		building.parameters.armor = 5;
+		building.harm(2);
+		Assert.Equal(60f, Read<float>(building, "currentStrenght"));
+		Assert.Equal(0, Read<int>(building, "currentState"));
+		building.harm(60);
+		Assert.True(repairButton.renderer.enabled);
 		building.harm(60);
 		Assert.DoesNotContain(building, Game.sharedInstance().getPlayerTeamBuildings());
+		Assert.Empty(Game.sharedInstance().repairButtons);
 		Play.Type("wait 1");
 		Assert.True(building == null);
 	}
@@ -195,6 +206,7 @@ public class RulesTests
 		Assert.NotEqual(CreatureState.STUN, enemy.getState());
 		Assert.Empty(Play.Objects("StunStars"));
 
+		enemy.harm(100);
 		enemy.harm(100);
 		Assert.Equal(CreatureState.DEATH, enemy.getState());
 		Assert.DoesNotContain(enemy, Game.sharedInstance().getEnemies());
