@@ -44,9 +44,9 @@ public class InputTouchControl : InputControlDelegate {
         
         if(Mathf.Abs(touchPos.z - playerPos.z) < 0.5f) {
             float xDifference = Mathf.Abs(playerPos.x - touchPos.x);
-            // A finger first seen after its Began phase, e.g. one put down while a dialog was up,
-            // counts as NONE.
-            TouchControlState state = (TouchControlState)(fingers[fingerId] ?? TouchControlState.NONE);
+            // Unboxing needs an entry for this finger; every path here runs after
+            // checkMouseButtonDown or handleOther has stored one.
+            TouchControlState state = (TouchControlState)fingers[fingerId];
             if(state == TouchControlState.ATTACK && xDifference < 0.3f) {
                 player.throwSnowballInDirection(Vector3.forward);
             } else if ( xDifference < 0.1f) {
@@ -62,6 +62,9 @@ public class InputTouchControl : InputControlDelegate {
     }
     
     void handleOther(Touch touch){
+        // A finger first seen after its Began phase, e.g. one put down while a dialog was up,
+        // starts as NONE.
+        if(!fingers.ContainsKey(touch.fingerId)) fingers[touch.fingerId] = TouchControlState.NONE;
         if(touch.phase == TouchPhase.Began) {
             checkMouseButtonDown(touch);
         } else if (touch.phase == TouchPhase.Moved) {
@@ -108,7 +111,7 @@ public class InputTouchControl : InputControlDelegate {
         Vector3 fingerPos = Camera.main.ScreenToWorldPoint(touchPos);
         Vector2 relativePos = new Vector2(fingerPos.x, fingerPos.z);
         
-        TouchControlState state = (TouchControlState)(fingers[touch.fingerId] ?? TouchControlState.NONE);
+        TouchControlState state = (TouchControlState)fingers[touch.fingerId];
         if(state == TouchControlState.SWITCH_SNOWBALL){
             snowballSelector.update(relativePos);
         } else if(state == TouchControlState.TAKE_BONUS) {
@@ -125,7 +128,7 @@ public class InputTouchControl : InputControlDelegate {
          Vector3 fingerPos = Camera.main.ScreenToWorldPoint(touchPos);
          Vector2 relativePos = new Vector2(fingerPos.x, fingerPos.z);
          
-         TouchControlState state = (TouchControlState)(fingers[touch.fingerId] ?? TouchControlState.NONE);
+         TouchControlState state = (TouchControlState)fingers[touch.fingerId];
         
         if(state == TouchControlState.SWITCH_SNOWBALL) {
             snowballSelector.interceptTouchEvent(relativePos, CustomEventType.TOUCH_UP);
